@@ -1,3 +1,4 @@
+extern alias model;
 using System;
 using System.IO;
 using System.Reflection;
@@ -61,6 +62,16 @@ namespace DateTimeTestsTests
             DateTimeTests.DateTimeTests.AddTimeSpan(dt, ts, new MValidate { Overflow_year = true });
             var e = Assert.ThrowsExactly<AssertFailedException>(() => DateTimeTests.DateTimeTests.AddTimeSpan(dt, ts, new MValidate()));
             StringAssert.Contains(e.Message, "Unexpected out of range exception");
+        }
+
+        [TestMethod]
+        public void ModelAddTimeSpanChecksDayCarryOnLeapDay()
+        {
+            var dt = new model::DateTimeTests.MDateTime { Year = model::DateTimeTests.MDateTime.YearCategory.LeapYear, Month = model::DateTimeTests.MDateTime.MonthCategory.Feb, Day = model::DateTimeTests.MDateTime.DayCategory.Last };
+            var ts = new model::DateTimeTests.MTimeSpan { Days = model::DateTimeTests.MTimeSpan.DayCategory.One };
+
+            model::DateTimeTests.DateTimeTests.AddTimeSpan(dt, ts, new model::DateTimeTests.MValidate { Overflow_day = true });
+            Assert.ThrowsExactly<AssertFailedException>(() => model::DateTimeTests.DateTimeTests.AddTimeSpan(dt, ts, new model::DateTimeTests.MValidate()));
         }
     }
 }
