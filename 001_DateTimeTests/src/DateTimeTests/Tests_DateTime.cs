@@ -40,7 +40,7 @@ namespace DateTimeTests
 	    {
 	        get
 	        {
-	            return (((Days != 0) && (Days != DayCategory.Year)) ? 1 : 0);
+	            return (((Days != DayCategory.Zero) && (Days != DayCategory.Year)) ? 1 : 0);
             }
         }
 
