@@ -184,9 +184,9 @@ namespace DateTimeTests
         {
             get
             {
-                MTimeSpan nyDay = new MTimeSpan();
-                nyDay.Days = MTimeSpan.DayCategory.Zero;
-                return DaysInFutureMonth(nyDay);
+                MTimeSpan ts = new MTimeSpan();
+                ts.Days = MTimeSpan.DayCategory.Zero;
+                return DaysInFutureMonth(ts);
             }
         }
         
